@@ -1,0 +1,8 @@
+namespace ioman
+{
+    public class LangSelection
+    {
+        // Thickness of the canvas's scroll bars; canv sets it before its InitializeComponent.
+        public static int scrolllength_ISO = 17;
+    }
+}
