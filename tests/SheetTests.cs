@@ -40,3 +40,51 @@ public class SheetTests
         Assert.Equal("x:=1", c.Cur.Text);
     }
 }
+
+public class CalcTests
+{
+    static canv Sheet(params string[] lines)
+    {
+        MainForm main = new MainForm();
+        main.Show();
+        canv s = (canv)main.MdiChildren[0];
+        foreach (string l in lines) { foreach (char k in l) s.Insert(k.ToString()); s.Insert("\r"); }
+        return s;
+    }
+
+    static string[] Results(canv s)
+    {
+        return s.canvasControl1.Ordered().Select(r => r.Text + r.Result).ToArray();
+    }
+
+    [Fact]
+    public void EqualsUsesTheDefinitionsAbove()
+    {
+        canv s = Sheet("x*2=", "a:2", "a*3+1=", "1/3=", "2≡2=", "10/4=", "2^10=", "-2^2=");
+        Assert.Equal(new[] { "x*2 = не определено: x", "a:=2", "a*3+1 = 7", "1/3 = 0.3333", "2≡2 = 1", "10/4 = 2.5", "2^10 = 1024", "-2^2 = -4" }, Results(s));
+        Assert.StartsWith("Вычисление: ", s.sbp.Text);
+    }
+
+    [Fact]
+    public void RecalcFollowsAnEditedDefinition()
+    {
+        canv s = Sheet("a:2", "a*3+1=");
+        var c = s.canvasControl1;
+        c.Cur = c.Regions[0]; c.Caret = 4;
+        s.Insert("BACK"); s.Insert("5");
+        Assert.Equal("a*3+1 = 7", Results(s)[1]);
+        s.Insert("RECALC");
+        Assert.Equal("a*3+1 = 16", Results(s)[1]);
+        c.Cur = c.Regions[1]; s.Insert("BACK");
+        Assert.Null(c.Regions[1].Result);
+    }
+
+    [Fact]
+    public void ErrorsAreShownInRed()
+    {
+        canv s = Sheet("b+1=", "2+=", "=", "■+1=", "sin(1;2)=", "1/0=", "(1+2=");
+        Assert.Equal(new[] { "b+1 = не определено: b", "2+ = синтаксическая ошибка", " = пустое выражение",
+            "■+1 = не заполнено поле ■", "sin(1;2) = неверное число аргументов: sin", "1/0 = деление на ноль", "(1+2 = синтаксическая ошибка" }, Results(s));
+        Assert.All(s.canvasControl1.Regions, r => Assert.True(r.Error));
+    }
+}
