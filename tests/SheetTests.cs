@@ -88,3 +88,54 @@ public class CalcTests
         Assert.All(s.canvasControl1.Regions, r => Assert.True(r.Error));
     }
 }
+
+public class SymbolicTests
+{
+    // Each line is typed into its own region, then cmd is sent with that region current.
+    static string[] Run(string cmd, params string[] lines)
+    {
+        MainForm main = new MainForm();
+        main.Show();
+        canv s = (canv)main.MdiChildren[0];
+        foreach (string l in lines)
+        {
+            foreach (char k in l) s.Insert(k.ToString());
+            if (!l.Contains(":")) s.Insert(cmd);
+            s.Insert("\r");
+        }
+        return s.canvasControl1.Ordered().Where(r => r.Cmd != null).Select(r => r.Text + r.Result).ToArray();
+    }
+
+    [Fact]
+    public void Commands()
+    {
+        Assert.Equal(new[] { "x+x → 2*x", "(x+1)^2 → x^2+2*x+1", "a*x → 2*x", "(x-y)/2 → 0.5*x-0.5*y" }, Run("—", "x+x", "(x+1)^2", "a:2", "a*x", "(x-y)/2"));
+        Assert.Equal(new[] { "a*(x+a) → a*x+a^2" }, Run("EXPAND", "a:2", "a*(x+a)"));
+        Assert.Equal(new[] { "x^3+sin(x) → 3*x^2+cos(x)", "a*x^2/x → 2", "ln(x)*2 → 2*x^(-1)" }, Run("DIFF", "x^3+sin(x)", "a:2", "a*x^2/x", "ln(x)*2"));
+        Assert.Equal(new[] { "x^2-4 → -2; 2", "x^2+1 → корней не найдено", "3 → нет неизвестной" }, Run("SOLVE", "x^2-4", "x^2+1", "3"));
+        Assert.Equal(new[] { "mat(2;2;1+1;2;3;4) = mat(2;2;2;2;3;4)" }, Run("=", "mat(2;2;1+1;2;3;4)"));
+        Assert.Equal(new[] { "mat(2;2;1;2;3;4) → -2", "mat(3;3;0;1;0;1;0;0;0;0;1) → -1" }, Run("DET", "mat(2;2;1;2;3;4)", "mat(3;3;0;1;0;1;0;0;0;0;1)"));
+        Assert.Equal(new[] { "4 → 0.25", "mat(2;2;1;2;3;4) → mat(2;2;-2;1;1.5;-0.5)" }, Run("INVERT", "4", "mat(2;2;1;2;3;4)"));
+    }
+
+    [Fact]
+    public void MatrixIsFilledAtItsPlaceholders()
+    {
+        MainForm main = new MainForm();
+        main.Show();
+        canv s = (canv)main.MdiChildren[0];
+        s.Insert("mat(2;2)");
+        foreach (string k in new[] { "1", "TAB", "2", "TAB", "3", "TAB", "4" }) s.Insert(k);
+        s.Insert("DET");
+        Assert.Equal("mat(2;2;1;2;3;4) → -2", s.canvasControl1.Cur.Text + s.canvasControl1.Cur.Result);
+    }
+
+    [Fact]
+    public void ErrorsAreResults()
+    {
+        Assert.Equal(new[] { "mat(2;3;1;2;3;4;5;6) → матрица не квадратная" }, Run("DET", "mat(2;3;1;2;3;4;5;6)"));
+        Assert.Equal(new[] { "0 → деление на ноль", "mat(2;2;1;2;2;4) → матрица вырождена" }, Run("INVERT", "0", "mat(2;2;1;2;2;4)"));
+        Assert.Equal(new[] { "2+3 → нет переменной", "x^x → показатель степени должен быть постоянным" }, Run("DIFF", "2+3", "x^x"));
+        Assert.Equal(new[] { "mat(2;2;1) = неверное число аргументов: mat", "mat(1;1;5)*2 = ожидалось число, а не матрица" }, Run("=", "mat(2;2;1)", "mat(1;1;5)*2"));
+    }
+}
