@@ -139,3 +139,88 @@ public class SymbolicTests
         Assert.Equal(new[] { "mat(2;2;1) = неверное число аргументов: mat", "mat(1;1;5)*2 = ожидалось число, а не матрица" }, Run("=", "mat(2;2;1)", "mat(1;1;5)*2"));
     }
 }
+
+public class KindTests
+{
+    internal static canv Sheet()
+    {
+        MainForm main = new MainForm();
+        main.Show();
+        return (canv)main.MdiChildren[0];
+    }
+
+    internal static void Click(SMathDecision.CanvasControl c, int x, int y)
+    {
+        typeof(System.Windows.Forms.Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(c, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
+    }
+
+    // Blue pixels (the curve) inside the plot's frame at (20, 20).
+    static int Curve(canv s)
+    {
+        var c = s.canvasControl1;
+        var bm = new System.Drawing.Bitmap(c.Width, c.Height);
+        c.DrawToBitmap(bm, new System.Drawing.Rectangle(0, 0, c.Width, c.Height));
+        int n = 0;
+        for (int x = 21; x < 320; x++)
+            for (int y = 21; y < 220; y++) if (bm.GetPixel(x, y).ToArgb() == System.Drawing.Color.Blue.ToArgb()) n++;
+        return n;
+    }
+
+    [Fact]
+    public void TextIsNotComputed()
+    {
+        canv s = Sheet();
+        s.Insert("INSERTTEXT");
+        foreach (char k in "x:=1") s.Insert(k.ToString());
+        Assert.Equal("text", s.canvasControl1.Cur.Kind);
+        Assert.Equal("x:=1", s.canvasControl1.Cur.Text);
+        Assert.Null(s.canvasControl1.Cur.Result);
+    }
+
+    [Fact]
+    public void AreaCollapsesAndExpands()
+    {
+        canv s = Sheet();
+        var c = s.canvasControl1;
+        s.Insert("INSERTAREA");
+        s.Insert("a:2"); s.Insert("\r");
+        c.P = new System.Drawing.Point(20, 150);
+        s.Insert("a+1"); s.Insert("=");
+        Click(c, 300, 20);
+        Assert.Equal(new[] { "", "a+1" }, c.Regions.Select(r => r.Text));
+        Assert.Equal(50, c.Regions[1].Y);
+        s.Insert("RECALC");
+        Assert.Equal(" = 3", c.Regions[1].Result);
+        Click(c, 300, 20);
+        Assert.Equal(150, c.Regions.Single(r => r.Text == "a+1").Y);
+        Assert.Equal(3, c.Regions.Count);
+    }
+
+    [Fact]
+    public void BlankPicture()
+    {
+        canv s = Sheet();
+        s.Insert("INSERTPICTURE");
+        var img = s.canvasControl1.Cur.Img;
+        Assert.Equal(new System.Drawing.Size(200, 150), img.Size);
+        Assert.Equal(System.Drawing.Color.White.ToArgb(), img.GetPixel(100, 75).ToArgb());
+    }
+
+    [Fact]
+    public void PlotsDrawTheirExpression()
+    {
+        canv s = Sheet();
+        s.Insert("PLOT3|0");
+        Assert.Equal("■", s.canvasControl1.Cur.Text);
+        Assert.Equal(0, Curve(s));
+        s.Insert("b*x");
+        Assert.Equal(0, Curve(s));
+        s.canvasControl1.Cur.Text = "sin(x)";
+        Assert.True(Curve(s) > 200);
+        s = Sheet();
+        s.Insert("PLOT3|1");
+        s.Insert("x^2-y^2");
+        Assert.True(Curve(s) > 1000);
+    }
+}
