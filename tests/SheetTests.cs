@@ -224,3 +224,63 @@ public class KindTests
         Assert.True(Curve(s) > 1000);
     }
 }
+
+public class EditTests
+{
+    static canv Three()
+    {
+        canv s = KindTests.Sheet();
+        foreach (string l in new[] { "a", "b", "c" }) { s.Insert(l); s.Insert("\r"); }
+        return s;
+    }
+
+    static string Texts(canv s) { return string.Join(",", s.canvasControl1.Ordered().Select(r => r.Text)); }
+
+    [Fact]
+    public void ClipboardCopiesCutsAndPastes()
+    {
+        canv s = Three();
+        var c = s.canvasControl1;
+        s.Insert("SELECTALL"); s.Insert("COPY");
+        KindTests.Click(c, 200, 300); s.Insert("PASTE");
+        Assert.Equal("a,b,c,a,b,c", Texts(s));
+        KindTests.Click(c, c.Regions[1].X + 2, c.Regions[1].Y + 2); s.Insert("CUT");
+        KindTests.Click(c, 20, 400); s.Insert("PASTE");
+        Assert.Equal("a,c,a,b,c,b", Texts(s));
+        s.Insert("UP"); s.Insert("PASTE");
+        Assert.Equal("a,c,a,b,c,bb", Texts(s));
+    }
+
+    [Fact]
+    public void DeleteUndoRedo()
+    {
+        canv s = Three();
+        var c = s.canvasControl1;
+        KindTests.Click(c, c.Regions[1].X + 2, c.Regions[1].Y + 2); s.Insert("DELETE");
+        Assert.Equal("a,c", Texts(s));
+        s.Insert("UNDO");
+        Assert.Equal("a,b,c", Texts(s));
+        s.Insert("REDO");
+        Assert.Equal("a,c", Texts(s));
+        s.Insert("UNDO"); s.Insert("UNDO"); s.Insert("UNDO");
+        Assert.Equal("a", Texts(s));
+        s.Insert("x");
+        s.Insert("REDO");
+        Assert.Equal("a,x", Texts(s));
+    }
+
+    [Fact]
+    public void ColourAndSize()
+    {
+        canv s = Three();
+        var c = s.canvasControl1;
+        s.Insert("UP");
+        s.SetColor(System.Drawing.Color.Red, 0); s.SetColor(System.Drawing.Color.Yellow, 1);
+        s.SetSize(1); s.SetSize(1);
+        Assert.Equal(new object[] { System.Drawing.Color.Red, System.Drawing.Color.Yellow, 12f }, new object[] { c.Cur.Fore, c.Cur.Back, c.Cur.Size });
+        s.Insert("SELECTALL"); s.SetSize(-100);
+        Assert.All(c.Regions, r => Assert.Equal(1, r.Size));
+        s.Insert("UNDO"); s.Insert("UNDO");
+        Assert.Equal(11, c.Regions.Single(r => r.Text == "c").Size);
+    }
+}
