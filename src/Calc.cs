@@ -85,7 +85,12 @@ namespace SMathDecision
                 return n;
             }
             while (i < s.Length && (char.IsDigit(s[i]) || s[i] == '.')) i++;
-            if (i > start) return Node.Num(double.Parse(s.Substring(start, i - start), CultureInfo.InvariantCulture));
+            double v;
+            if (i > start)
+            {
+                if (!double.TryParse(s.Substring(start, i - start), NumberStyles.Float, CultureInfo.InvariantCulture, out v)) Fail();
+                return Node.Num(v);
+            }
             while (i < s.Length && (char.IsLetter(s[i]) || i > start && char.IsDigit(s[i]))) i++;
             if (i == start) Fail();
             string name = s.Substring(start, i - start);

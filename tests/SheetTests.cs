@@ -85,9 +85,9 @@ public class CalcTests
     [Fact]
     public void ErrorsAreShownInRed()
     {
-        canv s = SheetTests.Sheet("=", "b+1", "2+", "", "■+1", "sin(1;2)", "1/0");
+        canv s = SheetTests.Sheet("=", "b+1", "2+", "", "■+1", "sin(1;2)", "1/0", "1.2.3");
         Assert.Equal(new[] { "b+1 = не определено: b", "2+ = синтаксическая ошибка", " = пустое выражение",
-            "■+1 = не заполнено поле ■", "sin(1;2) = неверное число аргументов: sin", "1/0 = деление на ноль" }, SheetTests.Shown(s));
+            "■+1 = не заполнено поле ■", "sin(1;2) = неверное число аргументов: sin", "1/0 = деление на ноль", "1.2.3 = синтаксическая ошибка" }, SheetTests.Shown(s));
         Assert.All(s.canvasControl1.Regions, r => Assert.True(r.Error));
     }
 }
