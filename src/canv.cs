@@ -764,6 +764,7 @@ namespace SMathStudio_PC
             // The text takes the form "mat(a;b)", with numericUpDown1 first.
             if (instr.ShowDialog() == DialogResult.Yes)
                 this.ActionEscaper("mat(" + instr.numericUpDown1.Value.ToString() + ";" + instr.numericUpDown2.Value.ToString() + ")");
+            instr.Dispose();
             //вставить матрицу
 
         }
