@@ -546,9 +546,9 @@ namespace SMathStudio_PC
 		}
 		public void Insert(string value)
 		{
-			// This goes through ActionEscaper, so an inserted "=" is timed the same way as a typed
+			// This goes through SendCommand, so an inserted "=" is timed the same way as a typed
 			// one.
-			ActionEscaper(value);
+			SendCommand(value);
 		}
 
         public void OpenCanvas(string fileName, bool tbool)
@@ -564,7 +564,7 @@ namespace SMathStudio_PC
                 // Tab is skipped here because KeyUp sends it as "TAB".
                 if (e.KeyChar.ToString() != "\t")
                 {
-                    this.ActionEscaper(e.KeyChar.ToString());
+                    this.SendCommand(e.KeyChar.ToString());
                 }      
             }
 		}
@@ -573,7 +573,7 @@ namespace SMathStudio_PC
         {
             if (e.KeyData.ToString() == "Back" || e.KeyData.ToString() == "Delete")
             {
-                this.ActionEscaper(e.KeyData.ToString().ToUpper());
+                this.SendCommand(e.KeyData.ToString().ToUpper());
                 // Back and Delete are sent here as "BACK" and "DELETE". Clearing need keeps the
                 // following KeyPress from also sending the backspace character. Any other KeyDown
                 // sets need back to true.
@@ -589,16 +589,16 @@ namespace SMathStudio_PC
             // different text, for example "Left, Shift", so it does not match.
             if (e.KeyData.ToString() == "Left" || e.KeyData.ToString() == "Right" || e.KeyData.ToString() == "Up" || e.KeyData.ToString() == "Down" || e.KeyData.ToString() == "Tab")
             {
-                this.ActionEscaper(e.KeyData.ToString().ToUpper());
+                this.SendCommand(e.KeyData.ToString().ToUpper());
                 need = false;
             }
             else
             {
                 // This text is what Ctrl+OemPeriod prints as. Ctrl+. inserts "—", which is one of
-                // the timed commands in ActionEscaper.
+                // the timed commands in SendCommand.
                 if (str == "OemPeriod, Control")
                 {
-                    this.ActionEscaper("—");
+                    this.SendCommand("—");
                     need = false;
                 }
                 else
@@ -606,14 +606,14 @@ namespace SMathStudio_PC
                     // Ctrl+= inserts "≡".
                     if (str == "Oemplus, Control")
                     {
-                        this.ActionEscaper("≡");
+                        this.SendCommand("≡");
                         need = false;
                     }
                 }
             }
         }
         
-        private bool ActionEscaper(string value)
+        private bool SendCommand(string value)
 		{
             // Only "=", "—" and "RECALC" are timed. Every other value goes to
             // canvasControl1.Insert unchanged. sbp is not created in this class, so it must be
@@ -649,65 +649,65 @@ namespace SMathStudio_PC
         {
             // The context menu and the Правка menu share these handlers, so a change here affects
             // both menus.
-            ActionEscaper("UNDO");
+            SendCommand("UNDO");
         }
         
         private void menuItem3_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("REDO");
+            this.SendCommand("REDO");
         }
 
         private void menuItem5_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("CUT");
+            this.SendCommand("CUT");
         }
 
         private void menuItem6_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("COPY");
+            this.SendCommand("COPY");
         }
         private void menuItem7_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("PASTE"); 
+            this.SendCommand("PASTE"); 
         }
         private void menuItem8_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("DELETE");
+            this.SendCommand("DELETE");
         }
 
         private void menuItem10_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("SELECTALL");
+            this.SendCommand("SELECTALL");
         }
         private void menuItem12_Click(object sender, EventArgs e)
         {
-            ActionEscaper("RECALC");
+            SendCommand("RECALC");
         }
 
         //меню вычисления
         private void menuItem27_Click(object sender, EventArgs e) //вычислить
         {
-            ActionEscaper("CALCULATE");
+            SendCommand("CALCULATE");
         }
 
         private void menuItem28_Click(object sender, EventArgs e) //упростить
         {
-            this.ActionEscaper("EXPAND");
+            this.SendCommand("EXPAND");
         }
 
         private void menuItem29_Click(object sender, EventArgs e) //обратное значение
         {
-            this.ActionEscaper("INVERT");
+            this.SendCommand("INVERT");
         }
 
         private void menuItem30_Click(object sender, EventArgs e) //дифференцировать
         {
-            this.ActionEscaper("DIFF");
+            this.SendCommand("DIFF");
         }
 
         private void menuItem31_Click(object sender, EventArgs e) //определитель
         {
-            this.ActionEscaper("DET");
+            this.SendCommand("DET");
         }
         
 		public void SetColor(Color color, int inc) 
@@ -723,38 +723,38 @@ namespace SMathStudio_PC
         //меню Вставка
         private void menuItem32_Click(object sender, EventArgs e)//область
         {
-            this.ActionEscaper("INSERTAREA"); //вызвать диалог вставки области
+            this.SendCommand("INSERTAREA"); //вызвать диалог вставки области
         }
 
 
         private void menuItem34_Click(object sender, EventArgs e)//текст
         {
-            this.ActionEscaper("INSERTTEXT"); //вызвать диалог вставки текста
+            this.SendCommand("INSERTTEXT"); //вызвать диалог вставки текста
         }
 
         private void menuItem35_Click(object sender, EventArgs e)//рисунок, создать
         {
-            this.ActionEscaper("INSERTPICTURE");
+            this.SendCommand("INSERTPICTURE");
         }
         private void menuItem37_Click(object sender, EventArgs e)//рисунок, из файла
         {
-            this.ActionEscaper("INSERTPICB");//вызвать диалог вставки рисунка
+            this.SendCommand("INSERTPICB");//вызвать диалог вставки рисунка
         }
 
         private void menuItem38_Click(object sender, EventArgs e)//найти корни
         {
-            this.ActionEscaper("SOLVE");
+            this.SendCommand("SOLVE");
         }
 
         private void menuItem41_Click(object sender, EventArgs e)
         {
             // The 2D plot menu item sends "PLOT3|0", and the 3D item (menuItem39) sends "PLOT3|1".
-            this.ActionEscaper("PLOT3|0");
+            this.SendCommand("PLOT3|0");
         }
 
         private void menuItem39_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("PLOT3|1");
+            this.SendCommand("PLOT3|1");
         }
 
         private void menuItem40_Click(object sender, EventArgs e)
@@ -763,7 +763,7 @@ namespace SMathStudio_PC
             // The insert happens only when the dialog returns Yes; OK or Cancel inserts nothing.
             // The text takes the form "mat(a;b)", with numericUpDown1 first.
             if (instr.ShowDialog() == DialogResult.Yes)
-                this.ActionEscaper("mat(" + instr.numericUpDown1.Value.ToString() + ";" + instr.numericUpDown2.Value.ToString() + ")");
+                this.SendCommand("mat(" + instr.numericUpDown1.Value.ToString() + ";" + instr.numericUpDown2.Value.ToString() + ")");
             instr.Dispose();
             //вставить матрицу
 
@@ -771,7 +771,7 @@ namespace SMathStudio_PC
 
         private void menuItem44_Click(object sender, EventArgs e)
         {
-            this.ActionEscaper("line(");
+            this.SendCommand("line(");
         }
 
         private void menuItem42_Click(object sender, EventArgs e)
@@ -781,12 +781,12 @@ namespace SMathStudio_PC
 
         private void menuItem43_Click(object sender, EventArgs e)
         {
-            ActionEscaper("PLOT2|2");
+            SendCommand("PLOT2|2");
         }
 
         private void menuItem45_Click(object sender, EventArgs e)
         {
-            ActionEscaper("MB");
+            SendCommand("MB");
         }
 
         private void canv_FormClosing(object sender, FormClosingEventArgs e)
