@@ -551,9 +551,9 @@ namespace SMathStudio_PC
 			SendCommand(value);
 		}
 
-        public void OpenCanvas(string fileName, bool tbool)
+        public void OpenCanvas(string fileName, bool calc)
         {
-            canvasControl1.OpenXML(fileName, tbool);
+            canvasControl1.OpenXML(fileName, calc);
         }
 
         //вызов функции редактировашания теста
