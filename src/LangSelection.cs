@@ -3,6 +3,6 @@ namespace ioman
     public class LangSelection
     {
         // Thickness of the canvas's scroll bars; canv sets it before its InitializeComponent.
-        public static int scrolllength_ISO = 17;
+        public static int ScrollLength = 17;
     }
 }

@@ -62,7 +62,7 @@ namespace SMathStudio_PC
 		{
             // The static value is set before InitializeComponent so the wheel handler can read the
             // scroll-zone height.
-            LangSelection.scrolllength_ISO = this.ScrollLength;
+            LangSelection.ScrollLength = this.ScrollLength;
 			InitializeComponent();
 		}
 
@@ -506,10 +506,10 @@ namespace SMathStudio_PC
 		private void canvasControl1_MouseWheel(object sender, MouseEventArgs e)
 		{
             
-            // The bottom strip of the canvas, ScrollLength pixels tall (the shared
-            // scrolllength_ISO value), acts as the horizontal scroll zone. A wheel turn with the
+            // The bottom strip of the canvas, LangSelection.ScrollLength pixels
+            // tall, acts as the horizontal scroll zone. A wheel turn with the
             // pointer there moves Xbar, and anywhere else it moves Ybar.
-            if (e.Y > canvasControl1.Height - LangSelection.scrolllength_ISO)
+            if (e.Y > canvasControl1.Height - LangSelection.ScrollLength)
             {
                 // A wheel notch is 120 units of Delta. For example, Delta 120, SmallChange 10 and
                 // 3 wheel lines give i = 30. The value is subtracted, so rolling the wheel forward
