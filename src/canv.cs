@@ -514,7 +514,7 @@ namespace SMathStudio_PC
                 // A wheel notch is 120 units of Delta. For example, Delta 120, SmallChange 10 and
                 // 3 wheel lines give i = 30. The value is subtracted, so rolling the wheel forward
                 // (positive Delta) moves toward 0.
-                int i = e.Delta * canvasControl1.Xbar.SmallChange * SystemInformation.MouseWheelScrollLines / 120;
+                int i = e.Delta * canvasControl1.Xbar.SmallChange * SystemInformation.MouseWheelScrollLines / SystemInformation.MouseWheelScrollDelta;
                 // The new value is clamped to 0..max. When max is negative, meaning the content
                 // fits, the value is set to 0.
                 int max = canvasControl1.Xbar.Maximum - canvasControl1.Xbar.Width;
@@ -529,7 +529,7 @@ namespace SMathStudio_PC
             {
                 // Same rule as the horizontal case. For example, Delta -120 with SmallChange 10
                 // and 3 lines gives i = -30, which scrolls 30 further down.
-                int i = e.Delta * canvasControl1.Ybar.SmallChange * SystemInformation.MouseWheelScrollLines / 120;
+                int i = e.Delta * canvasControl1.Ybar.SmallChange * SystemInformation.MouseWheelScrollLines / SystemInformation.MouseWheelScrollDelta;
                 int max = canvasControl1.Ybar.Maximum - canvasControl1.Ybar.Height;
                 if (canvasControl1.Ybar.Value - i <= max && canvasControl1.Ybar.Value - i >= 0 && max >= 0)
                     canvasControl1.Ybar.Value = canvasControl1.Ybar.Value - i;
